@@ -97,7 +97,7 @@ namespace UnityEngine
             {
                 float step = motion[axis];
                 bool stopped = false;
-                foreach (Collider other in Physics.Colliders())
+                foreach (Collider other in Object.FindObjectsOfType<Collider>())
                 {
                     if (step == 0 || other.isTrigger || other is CharacterController || other.gameObject == gameObject
                         || !Physics.Overlap(this, other, axis))
@@ -129,17 +129,6 @@ namespace UnityEngine
         internal const float skin = 0.0001f;
         internal static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        internal static List<Collider> Colliders()
-        {
-            List<Collider> colliders = new List<Collider>();
-            foreach (GameObject go in Engine.objects)
-                if (go.activeInHierarchy)
-                    foreach (Component component in go.components)
-                        if (component is Collider)
-                            colliders.Add((Collider)component);
-            return colliders;
-        }
-
         /// <summary>
         /// Whether two boxes overlap on every axis but the one left out; touching faces don't.
         /// </summary>
@@ -168,7 +157,7 @@ namespace UnityEngine
             float length = direction.magnitude;
             if (length == 0)
                 return false;
-            foreach (Collider collider in Colliders())
+            foreach (Collider collider in Object.FindObjectsOfType<Collider>())
             {
                 if ((layerMask & (1 << collider.gameObject.layer)) == 0)
                     continue;
@@ -177,13 +166,15 @@ namespace UnityEngine
                 for (int axis = 0; axis < 3; axis++)
                 {
                     float d = direction[axis] / length;
-                    float t1 = (collider.Min[axis] - origin[axis]) / d;
-                    float t2 = (collider.Max[axis] - origin[axis]) / d;
-                    if (d == 0)
+                    float t1 = float.NegativeInfinity;
+                    float t2 = float.PositiveInfinity;
+                    if (d != 0)
                     {
-                        t1 = origin[axis] > collider.Min[axis] && origin[axis] < collider.Max[axis] ? float.NegativeInfinity : float.PositiveInfinity;
-                        t2 = -t1;
+                        t1 = (collider.Min[axis] - origin[axis]) / d;
+                        t2 = (collider.Max[axis] - origin[axis]) / d;
                     }
+                    else if (origin[axis] <= collider.Min[axis] || origin[axis] >= collider.Max[axis])
+                        t1 = t2 = float.PositiveInfinity;
                     near = Math.Max(near, Math.Min(t1, t2));
                     far = Math.Min(far, Math.Max(t1, t2));
                 }
@@ -199,11 +190,11 @@ namespace UnityEngine
         /// </summary>
         internal static void SendTriggers()
         {
-            List<Collider> colliders = Colliders();
+            Collider[] colliders = Object.FindObjectsOfType<Collider>();
             List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
-            for (int i = 0; i < colliders.Count; i++)
-                for (int j = i + 1; j < colliders.Count; j++)
+            for (int i = 0; i < colliders.Length; i++)
+                for (int j = i + 1; j < colliders.Length; j++)
                 {
                     Collider a = colliders[i];
                     Collider b = colliders[j];

@@ -3,26 +3,13 @@ using Xunit;
 
 public class EnemyTests : SceneTest
 {
-    static void Track(GameObject go, int frames, int axis, out float lowest, out float highest)
-    {
-        lowest = float.MaxValue;
-        highest = float.MinValue;
-        for (int i = 0; i < frames; i++)
-        {
-            Run(1);
-            lowest = System.Math.Min(lowest, go.transform.position[axis]);
-            highest = System.Math.Max(highest, go.transform.position[axis]);
-        }
-    }
-
     [Fact]
     public void DogProwlsAroundItsSpawn()
     {
         Floor();
         new GameObject("Player").transform.position = new Vector3(100, 1, 0);
         GameObject dog = Enemy<DogEnemy>("Dog", 0, 1);
-        float lowest, highest;
-        Track(dog, 500, 0, out lowest, out highest);
+        (float lowest, float highest) = Track(dog, 500, 0);
         Assert.InRange(lowest, -5.1f, -4.9f);
         Assert.InRange(highest, 4.9f, 5.1f);
     }
@@ -41,9 +28,7 @@ public class EnemyTests : SceneTest
         wall.SetActive(false);
         Run(20);
         Assert.InRange(dog.transform.position.x, 2.8f, 3);
-        float lowest, highest;
-        Track(dog, 30, 1, out lowest, out highest);
-        Assert.True(highest > 1.5f);
+        Assert.True(Track(dog, 30, 1).highest > 1.5f);
         Assert.True(dog.transform.position.x > 3.5f);
     }
 
@@ -68,8 +53,7 @@ public class EnemyTests : SceneTest
     {
         new GameObject("Player").transform.position = new Vector3(100, 1, 0);
         GameObject geo = Enemy<GeoEnemy>("Geo", 0, 5);
-        float lowest, highest;
-        Track(geo, 200, 1, out lowest, out highest);
+        (float lowest, float highest) = Track(geo, 200, 1);
         Assert.InRange(lowest, 3.95f, 4.05f);
         Assert.InRange(highest, 5.95f, 6.05f);
     }
@@ -99,12 +83,10 @@ public class EnemyTests : SceneTest
         Floor();
         GameObject enemy = Enemy<ShootJumpEnemy>("Shooter", 0, 3);
         enemy.GetComponent<ShootJumpEnemy>().gravity = 20;
-        float lowest, highest;
-        Track(enemy, 50, 1, out lowest, out highest);
+        Run(50);
         Assert.Equal(1, enemy.transform.position.y, 3);
-        Track(enemy, 30, 1, out lowest, out highest);
-        Assert.True(highest > 3);
-        Track(enemy, 60, 1, out lowest, out highest);
+        Assert.True(Track(enemy, 30, 1).highest > 3);
+        (float lowest, float highest) = Track(enemy, 60, 1);
         Assert.Equal(1, lowest, 3);
         Assert.True(highest > 3);
     }

@@ -19,17 +19,6 @@ public class PlayerTests : SceneTest
         Assert.Equal(1, player.transform.position.y, 3);
     }
 
-    static float Highest(GameObject player, int frames)
-    {
-        float highest = float.MinValue;
-        for (int i = 0; i < frames; i++)
-        {
-            Run(1);
-            highest = System.Math.Max(highest, player.transform.position.y);
-        }
-        return highest;
-    }
-
     [Fact]
     public void JumpsOnceWhileHeldAndStopsAtACeiling()
     {
@@ -37,13 +26,13 @@ public class PlayerTests : SceneTest
         GameObject player = Player(0, 1);
         Run(2);
         Input.Set("Jump", 1);
-        Assert.InRange(Highest(player, 60), 3.8f, 4.2f);
-        Assert.Equal(1, Highest(player, 30), 3);
+        Assert.InRange(Track(player, 60, 1).highest, 3.8f, 4.2f);
+        Assert.Equal(1, Track(player, 30, 1).highest, 3);
         Input.Set("Jump", 0);
         Run(1);
         Box(0, 3.5f, 4, 1);
         Input.Set("Jump", 1);
-        Assert.Equal(2, Highest(player, 10), 3);
+        Assert.Equal(2, Track(player, 10, 1).highest, 3);
         Run(15);
         Assert.True(player.transform.position.y < 1.5f);
     }

@@ -19,6 +19,22 @@ public abstract class SceneTest
             Engine.Step();
     }
 
+    /// <summary>
+    /// Runs the frames and gives the lowest and highest the object stood on that axis.
+    /// </summary>
+    protected static (float lowest, float highest) Track(GameObject go, int frames, int axis)
+    {
+        float lowest = float.MaxValue;
+        float highest = float.MinValue;
+        for (int i = 0; i < frames; i++)
+        {
+            Run(1);
+            lowest = System.Math.Min(lowest, go.transform.position[axis]);
+            highest = System.Math.Max(highest, go.transform.position[axis]);
+        }
+        return (lowest, highest);
+    }
+
     protected static GameObject Box(float x, float y, float width, float height, bool trigger = false)
     {
         GameObject box = new GameObject("Box");
