@@ -127,10 +127,9 @@ public class Program
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0)
                 continue;
-            string held = " " + string.Join(" ", words, 1, words.Length - 1) + " ";
-            Input.Set("Horizontal", held.Contains(" left ") ? -1 : held.Contains(" right ") ? 1 : 0);
+            Input.Set("Horizontal", Array.IndexOf(words, "left", 1) > 0 ? -1 : Array.IndexOf(words, "right", 1) > 0 ? 1 : 0);
             foreach (string button in new[] { "Jump", "Fire1", "Fire2", "Fire3" })
-                Input.Set(button, held.Contains(" " + button.ToLower() + " ") ? 1 : 0);
+                Input.Set(button, Array.IndexOf(words, button.ToLower(), 1) > 0 ? 1 : 0);
             for (int frame = int.Parse(words[0]); frame > 0; frame--)
                 Engine.Step();
 
