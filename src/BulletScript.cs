@@ -67,14 +67,14 @@ public class BulletScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Setting this stops a running timer started by name. Update starts the timer only once, so
-    /// after a stop no new timer begins.
+    /// Setting this stops a running timer, and the next Update starts one with the new value.
     /// </summary>
     public float TimeToLive
     {
         set
         {
-            StopCoroutine("DieAfter");    
+            StopAllCoroutines();
+            coroutineStarted = false;
             timeToLive = value;
         }
 

@@ -75,9 +75,9 @@ public class DogEnemy : MonoBehaviour
 
         // if player is within aggro distance, start chasing
         if (playerDistance.magnitude < aggroDistance && !chasingTarget && !Physics.Raycast(transform.position, 
-            playerDistance, Vector3.Magnitude(playerDistance), LayerMask.NameToLayer("Player")))
+            playerDistance, Vector3.Magnitude(playerDistance), ~(1 << LayerMask.NameToLayer("Player"))))
         {
-            // The check uses the layer index from NameToLayer as the raycast mask.
+            // The ray tests every layer but the player's, so anything between blocks the chase.
             chasingTarget = true;
         }
         
@@ -224,9 +224,8 @@ public class DogEnemy : MonoBehaviour
 
     void Hurt(int damage)
     {
-        // Knockback runs opposite to the last horizontal pounce velocity, 3 units per second
-        // sideways with a small lift.
-        hurtMove = new Vector3(Mathf.Sign(horizontalVelocity) * -3, 0.5f, 0);
+        // Knockback runs away from the player, 3 units per second sideways with a small lift.
+        hurtMove = new Vector3(Mathf.Sign(transform.position.x - GameObject.Find("Player").transform.position.x) * 3, 0.5f, 0);
         nextAllowedMoveTime = Time.time + hurtTime;
         cannotBeHurt = true;
     }

@@ -20,8 +20,8 @@ public class FixedCameraTrigger : MonoBehaviour
     {
         PlayerCamera cam = Camera.main.GetComponent<PlayerCamera>();
 
-        // Both the Player tag and a PlayerMove component are required.
-        if(other.tag == "Player")
+        // Only an enabled trigger acts; both the Player tag and a PlayerMove component are required.
+        if(other.tag == "Player" && enabled)
         {
             if(other.GetComponent<PlayerMove>() != null)
             {

@@ -57,7 +57,7 @@ public class GeoEnemy : MonoBehaviour
 
         // if player is within aggro distance, start chasing
         if (playerDistance.magnitude < aggroDistance && !chasingTarget && !Physics.Raycast(transform.position,
-            playerDistance, Vector3.Magnitude(playerDistance), LayerMask.NameToLayer("Player")))
+            playerDistance, Vector3.Magnitude(playerDistance), ~(1 << LayerMask.NameToLayer("Player"))))
         {
             chasingTarget = true;
         }

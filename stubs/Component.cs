@@ -50,14 +50,6 @@ namespace UnityEngine
             Engine.StartCoroutine(this, routine);
         }
 
-        /// <summary>
-        /// Stops the coroutines started by that method name. Nothing here starts one by name, so
-        /// this stops nothing.
-        /// </summary>
-        public void StopCoroutine(string methodName)
-        {
-        }
-
         public void StopAllCoroutines()
         {
             Engine.StopCoroutines(this);

@@ -105,7 +105,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Sends a message to the enabled behaviours of an active object.
+        /// Sends a message to the behaviours of an active object, disabled ones too, as the engine
+        /// does with trigger messages.
         /// </summary>
         internal static void SendTo(GameObject go, string message, params object[] args)
         {
@@ -114,7 +115,7 @@ namespace UnityEngine
             foreach (Component component in go.components.ToArray())
             {
                 MonoBehaviour behaviour = component as MonoBehaviour;
-                if (behaviour != null && behaviour.enabled)
+                if (behaviour != null)
                     Call(behaviour, message, args);
             }
         }

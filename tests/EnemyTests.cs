@@ -20,6 +20,7 @@ public class EnemyTests : SceneTest
         Floor();
         new GameObject("Player").transform.position = new Vector3(10, 1, 0);
         GameObject wall = Box(3, 5, 1, 10);
+        wall.layer = 8;
         GameObject dog = Enemy<DogEnemy>("Dog", 0, 1);
         dog.GetComponent<DogEnemy>().chaseTimer = 0.5f;
         dog.GetComponent<DogEnemy>().gravity = 20;
@@ -33,17 +34,23 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void DogIsKnockedBackAndDestroyed()
+    public void DogIsKnockedBackAwayFromThePlayerAndDestroyed()
     {
         Floor();
-        new GameObject("Player").transform.position = new Vector3(100, 1, 0);
+        GameObject player = new GameObject("Player");
+        player.transform.position = new Vector3(100, 1, 0);
         GameObject dog = Enemy<DogEnemy>("Dog", 0, 1);
         Run(10);
         float x = dog.transform.position.x;
         dog.GetComponent<ActiveUnit>().Hurt(3);
         Run(5);
         Assert.Equal(x - 0.3f, dog.transform.position.x, 2);
-        dog.GetComponent<ActiveUnit>().Hurt(7);
+        player.transform.position = new Vector3(-100, 1, 0);
+        x = dog.transform.position.x;
+        dog.GetComponent<ActiveUnit>().Hurt(3);
+        Run(5);
+        Assert.Equal(x + 0.3f, dog.transform.position.x, 2);
+        dog.GetComponent<ActiveUnit>().Hurt(4);
         Run(1);
         Assert.Null(GameObject.Find("Dog"));
     }
@@ -68,6 +75,11 @@ public class EnemyTests : SceneTest
         BoxCollider contact = geo.AddComponent<BoxCollider>();
         contact.size = new Vector3(0.5f, 1.5f, 0.5f);
         contact.isTrigger = true;
+        GameObject blocker = Box(2.5f, 3, 1, 6);
+        blocker.layer = 8;
+        Run(10);
+        Assert.Equal(5, geo.transform.position.x);
+        blocker.SetActive(false);
         Run(60);
         Assert.InRange(geo.transform.position.x - player.transform.position.x, -0.25f, 0.25f);
         Assert.InRange(geo.transform.position.y - player.transform.position.y, 0.75f, 1.25f);
