@@ -46,8 +46,8 @@ public class PlayerMove : MonoBehaviour {
 	void Start() {
 		playerAnimator = GetComponentInChildren<Animator>();
 		playerController = GetComponent<CharacterController>();
-		GetComponent<ActiveUnit>().OnDeath += new ActiveUnit.DeathAction(Die);
-		GetComponent<ActiveUnit>().OnHurt += new ActiveUnit.HurtAction(Hurt);
+		GetComponent<ActiveUnit>().OnDeath += Die;
+		GetComponent<ActiveUnit>().OnHurt += Hurt;
 	}
 
 	void Update() {
