@@ -223,51 +223,51 @@ public class PlayerCamera : MonoBehaviour
     /// </summary>
     void FixedFunc()
     {
-        Vector2 playerPosition = new Vector2(target.position.x, target.position.y);
+        Vector2 targetPosition = new Vector2(target.position.x, target.position.y);
         Vector2 cameraPosition = new Vector2(transform.position.x, transform.position.y);
 
-        Vector2 diffBetweenSecondTarget = playerPosition - cameraPosition;
+        Vector2 diffToTarget = targetPosition - cameraPosition;
 
-        if(diffBetweenSecondTarget.magnitude < realignmentSpeed*Time.deltaTime)
+        if(diffToTarget.magnitude < realignmentSpeed*Time.deltaTime)
         {
-            transform.position = new Vector3(playerPosition.x, playerPosition.y, transform.position.z);
+            transform.position = new Vector3(targetPosition.x, targetPosition.y, transform.position.z);
             return;
         }
 
-        if(diffBetweenSecondTarget.x != 0)
+        if(diffToTarget.x != 0)
         {
             // Within a step on this axis, the camera snaps exactly and the diff is zeroed so the
             // code below does not step past the target.
-            if(Mathf.Abs(diffBetweenSecondTarget.x) <= realignmentSpeed*Time.deltaTime)
+            if(Mathf.Abs(diffToTarget.x) <= realignmentSpeed*Time.deltaTime)
             {
-                transform.position = new Vector3(playerPosition.x, 
+                transform.position = new Vector3(targetPosition.x, 
                                                  transform.position.y, transform.position.z);
-                diffBetweenSecondTarget.x = 0;
+                diffToTarget.x = 0;
             }
 
-            if(diffBetweenSecondTarget.x > 0)
+            if(diffToTarget.x > 0)
             {
                 transform.position += new Vector3(realignmentSpeed * Time.deltaTime, 0, 0f);
             }
-            else if(diffBetweenSecondTarget.x < 0)
+            else if(diffToTarget.x < 0)
             {
                 transform.position -= new Vector3(realignmentSpeed * Time.deltaTime, 0, 0);
             }
         }
 
-        if(diffBetweenSecondTarget.y != 0)
+        if(diffToTarget.y != 0)
         {
-            if(Mathf.Abs(diffBetweenSecondTarget.y) <= realignmentSpeed*Time.deltaTime)
+            if(Mathf.Abs(diffToTarget.y) <= realignmentSpeed*Time.deltaTime)
             {
-                transform.position = new Vector3(transform.position.x, playerPosition.y, transform.position.z);
-                diffBetweenSecondTarget.y = 0;
+                transform.position = new Vector3(transform.position.x, targetPosition.y, transform.position.z);
+                diffToTarget.y = 0;
             }
 
-            if(diffBetweenSecondTarget.y > 0)
+            if(diffToTarget.y > 0)
             {
                 transform.position += new Vector3(0, realignmentSpeed * Time.deltaTime,  0);
             }
-            else if(diffBetweenSecondTarget.y < 0)
+            else if(diffToTarget.y < 0)
             {
                 transform.position -= new Vector3(0, realignmentSpeed * Time.deltaTime,  0);
             }
